@@ -163,7 +163,7 @@ namespace talnenor
             {
                 sAdd = Downloader.ActiveDownloaders.Count.ToString() + " active downloads will be stopped.\r\n\r\n";
             }
-            if (BaseForm._exitApplication || ForceQuit || MessageBox.Show("This will completely shutdown GalnoTra. Any downloads in progress will be stopped and any auto-scan sessions scheduled will not take place. \r\nAre you sure you want to shutdown GalnoTra?", "Shutdown GalnoTra", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
+            if (BaseForm._exitApplication || ForceQuit || MessageBox.Show(sAdd + "This will completely shutdown GalnoTra. Any downloads in progress will be stopped and any auto-scan sessions scheduled will not take place. \r\nAre you sure you want to shutdown GalnoTra?", "Shutdown GalnoTra", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK)
             {
                 // Disposing the icon removes it from the notification area. Otherwise it can
                 // linger after the process exits.

@@ -1,0 +1,11 @@
+#!/usr/bin/env bash
+# Starts GalnoTra with the stand-ins of stubs/ on PATH; where there is no display, under Xvfb
+# with icewm as window manager and notification area. Arguments go to the program.
+set -e
+cd "$(dirname "$0")"
+dotnet build src -c Release -v q -nologo
+export PATH="$PWD/stubs:$PATH"
+if [ -z "$DISPLAY" ]; then
+  exec xvfb-run -a -s "-screen 0 1024x768x24" sh -c 'icewm >/dev/null 2>&1 & exec mono src/bin/Release/net48/talnenor.exe "$@"' sh "$@"
+fi
+exec mono src/bin/Release/net48/talnenor.exe "$@"
