@@ -9,6 +9,11 @@ namespace talnenor.Tests
 {
     public class ProgramTests
     {
+        public ProgramTests()
+        {
+            Ui.Isolate();
+        }
+
         [Fact]
         public void StartShowsMainWindowAndTrayIconAndSavesEnglish()
         {

@@ -17,10 +17,14 @@ namespace talnenor.Tests
     internal static class Ui
     {
         public static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
-        public static readonly string SettingsFile;
+        public static string SettingsFile;
 
-        static Ui()
+        /// <summary>
+        /// Called by each test class before RSSettings is first read.
+        /// </summary>
+        public static void Isolate()
         {
+            if (SettingsFile != null) return;
             string config = Path.Combine(Path.GetTempPath(), "galnotra-tests-" + Guid.NewGuid());
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             Environment.SetEnvironmentVariable("PATH", Stubs + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
