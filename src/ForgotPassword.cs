@@ -26,20 +26,18 @@ namespace talnenor
                 MessageBox.Show("Please enter valid email address", "Alert");
                 txt_FPEmailAddress.Focus();
             }
-            else if (txt_FPEmailAddress.Text.Trim() != txt_FPRetypeEmailAddress.Text)
+            else if (txt_FPEmailAddress.Text.Trim() != txt_FPRetypeEmailAddress.Text.Trim())
             {
                 MessageBox.Show("Please re-type valid email address", "Alert");
                 txt_FPRetypeEmailAddress.Focus();
             }
             else
             {
-                // The untrimmed text is sent, so any spaces allowed by the trimmed checks reach
-                // the service as typed.
-                String paramString = txt_FPEmailAddress.Text;
+                String paramString = txt_FPEmailAddress.Text.Trim();
 
                 GalnoTraServices rs = new GalnoTraServices();
 
-                rs.Url = "http://203.0.113.10:8080/webservice/rs_ms_sql/RSService.php";
+                rs.Url = RSSettings.Current.ServiceUrl;
                 try
                 {
                     retString = rs.register_forgotpassword(paramString);

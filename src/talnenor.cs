@@ -56,7 +56,7 @@ namespace talnenor
             else
             {
                 talnenor.galnotra.GalnoTraServices dest = new talnenor.galnotra.GalnoTraServices();
-                dest.Url = "http://203.0.113.10:8080/webservice/rs_ms_sql/RSService.php";
+                dest.Url = RSSettings.Current.ServiceUrl;
                 int _ret = 0;
                 try
                 {

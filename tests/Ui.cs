@@ -63,12 +63,14 @@ namespace talnenor.Tests
         }
 
         /// <summary>
-        /// Clicks the buttons of those texts in the next modal dialogs; returns their messages.
+        /// Works through the next modal dialogs, one step a tick: "field=text" types into a field
+        /// of the dialog, a delegate runs on the dialog of its parameter's type, any other text
+        /// clicks the button or link of that text. Returns the messages of the clicked dialogs.
         /// </summary>
-        public static List<string> Answer(params string[] buttons)
+        public static List<string> Answer(params object[] steps)
         {
             List<string> messages = new List<string>();
-            Queue<string> queue = new Queue<string>(buttons);
+            Queue<object> queue = new Queue<object>(steps);
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
             timer.Tick += delegate
@@ -76,18 +78,54 @@ namespace talnenor.Tests
                 foreach (Form f in Application.OpenForms)
                 {
                     if (!f.Visible || !f.Modal || queue.Count == 0) continue;
-                    Button b = Find(f, queue.Peek());
-                    if (b == null) continue;
-                    FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    if (!Step(f, queue.Peek(), messages)) continue;
                     queue.Dequeue();
-                    b.PerformClick();
                     break;
                 }
                 if (queue.Count == 0) timer.Dispose();
             };
             timer.Start();
             return messages;
+        }
+
+        private static bool Step(Form f, object step, List<string> messages)
+        {
+            Delegate action = step as Delegate;
+            if (action != null)
+            {
+                if (!action.Method.GetParameters()[0].ParameterType.IsInstanceOfType(f)) return false;
+                f.BeginInvoke(action, f);
+                return true;
+            }
+            string[] typed = ((string)step).Split(new[] { '=' }, 2);
+            if (typed.Length == 2)
+            {
+                if (f.GetType().GetField(typed[0], BindingFlags.NonPublic | BindingFlags.Instance) == null) return false;
+                Field<Control>(f, typed[0]).Text = typed[1];
+                return true;
+            }
+            if (Find(f, typed[0]) == null) return false;
+            FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            messages.Add(text != null ? (string)text.GetValue(f) : f.Text);
+            f.BeginInvoke((MethodInvoker)delegate { Click(f, typed[0]); });
+            return true;
+        }
+
+        /// <summary>
+        /// Clicks the button or link of that text in parent.
+        /// </summary>
+        public static void Click(Control parent, string text)
+        {
+            Control c = Find(parent, text);
+            if (c is LinkLabel)
+                typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new LinkLabelLinkClickedEventArgs(((LinkLabel)c).Links[0]) });
+            else
+                ((Button)c).PerformClick();
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         public static void Pump()
@@ -99,12 +137,12 @@ namespace talnenor.Tests
             }
         }
 
-        private static Button Find(Control parent, string text)
+        private static Control Find(Control parent, string text)
         {
             foreach (Control c in parent.Controls)
             {
-                if (c is Button && c.Text == text) return (Button)c;
-                Button inner = Find(c, text);
+                if ((c is Button || c is LinkLabel) && c.Text == text) return c;
+                Control inner = Find(c, text);
                 if (inner != null) return inner;
             }
             return null;
