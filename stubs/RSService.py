@@ -51,7 +51,7 @@ def RecommendGalnoTra2008(sender, to, comments, user, password):
 
 
 def register_login(email, password):
-    return "1" if email in users() and users()[email] == password else "0"
+    return "1" if users().get(email) == password else "0"
 
 
 def GetScanResults():

@@ -100,8 +100,9 @@ namespace talnenor.Tests
             string[] typed = ((string)step).Split(new[] { '=' }, 2);
             if (typed.Length == 2)
             {
-                if (f.GetType().GetField(typed[0], BindingFlags.NonPublic | BindingFlags.Instance) == null) return false;
-                Field<Control>(f, typed[0]).Text = typed[1];
+                FieldInfo field = f.GetType().GetField(typed[0], BindingFlags.NonPublic | BindingFlags.Instance);
+                if (field == null) return false;
+                ((Control)field.GetValue(f)).Text = typed[1];
                 return true;
             }
             if (Find(f, typed[0]) == null) return false;
