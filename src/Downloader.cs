@@ -39,9 +39,10 @@ namespace talnenor
                 MessageBox.Show("The download of " + m_Url + " failed: " + e.Error.Message, "Download failed", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            // A click on this balloon runs the install (Program.ni_BalloonTipClicked).
-            Program.ni.Tag = m_File;
+            // A click on this balloon runs the install (Program.ni_BalloonTipClicked). The Tag is set
+            // after showing it: showing one closes the one before, and that close clears the Tag.
             Program.ni.ShowBalloonTip(10000, "GalnoTra", "The download is complete, click here to install", ToolTipIcon.Info);
+            Program.ni.Tag = m_File;
         }
     }
 }

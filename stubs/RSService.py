@@ -3,7 +3,8 @@
 urn:RSService), on 127.0.0.1:8080 or the port given as argument.
 
 Answers come from the data folder RSService/ beside this file and from the request:
-users.txt (one "email password" a line) and scan.xml (the scan that GetScanResults returns).
+users.txt (one "email password" a line), scan.xml (the scan that GetScanResults returns) and
+updates/, the update files that a GET of /updates/<name> downloads (404 for a missing one).
 Each mail it "sends" is written as a file into out/outbox/, and each item added to a pack is
 appended as "email itemid" to out/packs.txt. A mail that cannot be written counts as not sent.
 """
@@ -86,8 +87,18 @@ class Handler(BaseHTTPRequestHandler):
                 '<ns:%sResponse xmlns:ns="urn:RSService"><return xsi:type="xsd:%s">%s</return>'
                 '</ns:%sResponse></soap:Body></soap:Envelope>'
                 % (name, kind, escape(str(result)), name)).encode("utf-8")
+        self.reply(body, "text/xml; charset=utf-8")
+
+    def do_GET(self):
+        name = os.path.join(DATA, "updates", os.path.basename(self.path))
+        if not self.path.startswith("/updates/") or not os.path.isfile(name):
+            return self.send_error(404)
+        with open(name, "rb") as f:
+            self.reply(f.read(), "application/octet-stream")
+
+    def reply(self, body, kind):
         self.send_response(200)
-        self.send_header("Content-Type", "text/xml; charset=utf-8")
+        self.send_header("Content-Type", kind)
         self.send_header("Content-Length", str(len(body)))
         self.end_headers()
         self.wfile.write(body)

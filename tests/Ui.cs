@@ -12,7 +12,8 @@ namespace talnenor.Tests
 {
     /// <summary>
     /// Runs GalnoTra's own start (Program.Main) in the test process, with its settings in a
-    /// folder of its own and stubs/ on PATH, and answers the modal dialogs it opens.
+    /// folder of its own and stubs/ on PATH (and, for the processes it starts, the System Restore
+    /// stand-in on LD_LIBRARY_PATH), and answers the modal dialogs it opens.
     /// </summary>
     internal static class Ui
     {
@@ -28,6 +29,8 @@ namespace talnenor.Tests
             string config = Path.Combine(Path.GetTempPath(), "galnotra-tests-" + Guid.NewGuid());
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             Environment.SetEnvironmentVariable("PATH", Stubs + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("LD_LIBRARY_PATH", Stubs);
+            Environment.SetEnvironmentVariable("STUBS_OUT", Path.Combine(Stubs, "out"));
             SettingsFile = Path.Combine(config, "GalnoTra/settings.xml");
             Directory.CreateDirectory(Path.Combine(Stubs, "out"));
         }
@@ -132,6 +135,18 @@ namespace talnenor.Tests
         public static void Pump()
         {
             for (int i = 0; i < 10; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// Handles events until done holds, for up to 10 s.
+        /// </summary>
+        public static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 200 && !done(); i++)
             {
                 Application.DoEvents();
                 Thread.Sleep(50);
