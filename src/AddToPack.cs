@@ -29,7 +29,17 @@ namespace talnenor
 
         private void btnAdd_Click(object sender, EventArgs e)
         {
-            if (new GalnoTraServices().AddToPack(RSSettings.Current.Username, RSSettings.Current.Password, ItemID) == 1)
+            int added;
+            try
+            {
+                added = new GalnoTraServices().AddToPack(RSSettings.Current.Username, RSSettings.Current.Password, ItemID);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "Add To Pack");
+                return;
+            }
+            if (added == 1)
                 MessageBox.Show(this, ItemName + " was added to your pack", "Add To Pack");
             else
                 MessageBox.Show(this, ItemName + " could not be added to your pack", "Add To Pack");

@@ -45,7 +45,15 @@ namespace talnenor
                 catch
                 {
                     System.Threading.Thread.Sleep(1000);
-                    retString = rs.register_forgotpassword(paramString);
+                    try
+                    {
+                        retString = rs.register_forgotpassword(paramString);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, "Mail failure");
+                        return;
+                    }
                 }
                 
 

@@ -31,7 +31,17 @@ namespace talnenor
                 MessageBox.Show("Please write your email and password", "Login");
                 return;
             }
-            if (new GalnoTraServices().register_login(email, txtPassword.Text) != "1")
+            string answer;
+            try
+            {
+                answer = new GalnoTraServices().register_login(email, txtPassword.Text);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Login");
+                return;
+            }
+            if (answer != "1")
             {
                 MessageBox.Show("Wrong email or password", "Login");
                 return;

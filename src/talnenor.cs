@@ -61,14 +61,22 @@ namespace talnenor
                 try
                 {
                     // One retry follows a failure after a one-second pause. If the second call
-                    // also throws, the exception leaves this handler and the dialog stays open.
+                    // also fails, the failure is told and the dialog stays open.
                     _ret = dest.RecommendGalnoTra2008(txtEmail.Text, txtReceiver.Text, txtComments.Text, "internal", "PASSWORD_PLACEHOLDER");
 
                 }
                 catch
                 {
                     System.Threading.Thread.Sleep(1000);
-                     _ret = dest.RecommendGalnoTra2008(txtEmail.Text, txtReceiver.Text, txtComments.Text, "internal", "PASSWORD_PLACEHOLDER");
+                    try
+                    {
+                        _ret = dest.RecommendGalnoTra2008(txtEmail.Text, txtReceiver.Text, txtComments.Text, "internal", "PASSWORD_PLACEHOLDER");
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(null, ex.Message, "Recommend Galnotra", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                        return;
+                    }
                 }
                 // The message shows whatever _ret holds; only an exception stops it.
                 MessageBox.Show(this, "Recommendation Sent", "Thank you", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
@@ -373,8 +381,8 @@ namespace talnenor
             // Column 2 holds "Add To Pack", drawn underlined in blue like a link.
             if (e.ColumnIndex == 2 || e.ColumnIndex == 3)
             {
-                Font f = new Font(lstResultsOther.Font, FontStyle.Underline);
-                e.Graphics.DrawString(e.SubItem.Text, f, Brushes.Blue, e.Bounds);
+                using (Font f = new Font(lstResultsOther.Font, FontStyle.Underline))
+                    e.Graphics.DrawString(e.SubItem.Text, f, Brushes.Blue, e.Bounds);
             }
             else
                 e.DrawText();
@@ -407,20 +415,22 @@ namespace talnenor
                 // After the login dialog the item is not added; the user has to click again.
                 if (!RSSettings.Current.ValidateUserFree())
                 {
-                    LoginRS freelogin = new LoginRS();
-                    freelogin.ShowDialog();
+                    using (LoginRS freelogin = new LoginRS())
+                        freelogin.ShowDialog();
                 }
                 else
                 {
                     XmlElement el = (hit.Item.Tag) as XmlElement;
                     if (el == null)
                         return;
-                    AddToPack atp = new AddToPack();
-                    // The server element must carry an itemid attribute, or this throws.
-                    atp.ItemID = Convert.ToInt32(el.Attributes["itemid"].Value);
-                    atp.ItemName = el.Attributes["name"].Value;
-                    if (atp.ShowDialog(this) == DialogResult.Cancel)
-                        return;
+                    using (AddToPack atp = new AddToPack())
+                    {
+                        // The server element must carry an itemid attribute, or this throws.
+                        atp.ItemID = Convert.ToInt32(el.Attributes["itemid"].Value);
+                        atp.ItemName = el.Attributes["name"].Value;
+                        if (atp.ShowDialog(this) == DialogResult.Cancel)
+                            return;
+                    }
                 }
             }
         }

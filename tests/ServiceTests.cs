@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -35,6 +36,14 @@ namespace talnenor.Tests
             List<string> rows = new List<string>();
             foreach (ListViewItem item in list.Items) rows.Add(item.SubItems[column].Text);
             return rows;
+        }
+
+        /// <summary>
+        /// Runs a dialog's click handler directly, as a click on a dialog not shown.
+        /// </summary>
+        private static void Press(Form form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
         }
 
         [Fact]
@@ -95,13 +104,43 @@ namespace talnenor.Tests
             List<string> asked = Ui.Answer("OK");
             try
             {
-                typeof(ForgotPassword).GetMethod("btn_FPSendRequest_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+                Press(form, "btn_FPSendRequest_Click");
             }
             finally
             {
                 File.Delete(Outbox);
             }
             Assert.Equal(new[] { told }, asked);
+        }
+
+        [Fact]
+        public void AnUnreachableServiceIsToldByEachDialogThatCallsIt()
+        {
+            string url = RSSettings.Current.ServiceUrl;
+            RSSettings.Current.ServiceUrl = "http://127.0.0.1:1/RSService.php";
+            ForgotPassword forgot = new ForgotPassword();
+            Ui.Field<TextBox>(forgot, "txt_FPEmailAddress").Text = Ui.Field<TextBox>(forgot, "txt_FPRetypeEmailAddress").Text = "anna@example.com";
+            RecommendGalnoTra recommend = new RecommendGalnoTra();
+            Ui.Field<TextBox>(recommend, "txtEmail").Text = Ui.Field<TextBox>(recommend, "txtReceiver").Text = "carl@example.net";
+            LoginRS login = new LoginRS();
+            Ui.Field<TextBox>(login, "txtEmail").Text = Ui.Field<TextBox>(login, "txtPassword").Text = "anna-pass";
+            AddToPack add = new AddToPack();
+            add.ItemID = 5;
+            List<string> asked = Ui.Answer("OK", "OK", "OK", "OK");
+            string refused;
+            try
+            {
+                refused = Assert.Throws<WebException>(() => WebRequest.Create(RSSettings.Current.ServiceUrl).GetResponse()).Message;
+                Press(forgot, "btn_FPSendRequest_Click");
+                Press(recommend, "btnStart_Click");
+                Press(login, "btnLogin_Click");
+                Press(add, "btnAdd_Click");
+            }
+            finally
+            {
+                RSSettings.Current.ServiceUrl = url;
+            }
+            Assert.Equal(new[] { refused, refused, refused, refused }, asked);
         }
 
         [Fact]
