@@ -45,7 +45,7 @@ namespace talnenor
 
         }
 
-        private void btnStart_Click(object sender, System.EventArgs e)
+        private void btnSubmit_Click(object sender, System.EventArgs e)
         {
             // Only empty fields are refused; whitespace or a malformed address still goes to the
             // service.
@@ -90,12 +90,12 @@ namespace talnenor
             Close();
         }
 
-        private void txtPassword2_TextChanged(object sender, System.EventArgs e)
+        private void txtComments_TextChanged(object sender, System.EventArgs e)
         {
 
         }
 
-        private void DriverRequest_Load(object sender, EventArgs e)
+        private void RecommendGalnoTra_Load(object sender, EventArgs e)
         {
             // Pre-fills the sender with the stored username; the handler is wired to Load.
             txtEmail.Text = RSSettings.Current.Username;
@@ -154,7 +154,7 @@ namespace talnenor
             this.btnSubmit.TabIndex = 3;
             this.btnSubmit.Text = "Send Recommendation";
             this.btnSubmit.UseVisualStyleBackColor = true;
-            this.btnSubmit.Click += new System.EventHandler(this.btnStart_Click);
+            this.btnSubmit.Click += new System.EventHandler(this.btnSubmit_Click);
             // 
             // btnClose
             // 
@@ -185,7 +185,7 @@ namespace talnenor
             this.txtComments.Size = new System.Drawing.Size(208, 82);
             this.txtComments.TabIndex = 2;
             this.txtComments.Text = resources.GetString("txtComments.Text");
-            this.txtComments.TextChanged += new System.EventHandler(this.txtPassword2_TextChanged);
+            this.txtComments.TextChanged += new System.EventHandler(this.txtComments_TextChanged);
             // 
             // label4
             // 
@@ -239,7 +239,7 @@ namespace talnenor
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Recommend GalnoTra to a friend";
-            this.Load += new System.EventHandler(this.DriverRequest_Load);
+            this.Load += new System.EventHandler(this.RecommendGalnoTra_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -260,7 +260,7 @@ namespace talnenor
         private System.Collections.Hashtable m_ArchivedItems = null;
         private System.Collections.Hashtable m_HiddenItems = null;
 
-        private TorlariaView lstResultsOther;
+        private System.Windows.Forms.ListView lstResultsOther;
         private System.Windows.Forms.ColumnHeader colicon;
         private System.Windows.Forms.ColumnHeader colname;
         private System.Windows.Forms.ColumnHeader colstatus;
@@ -456,7 +456,7 @@ namespace talnenor
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OtherPackableItems));
-            this.lstResultsOther = new talnenor.TorlariaView();
+            this.lstResultsOther = new System.Windows.Forms.ListView();
             this.colicon = new System.Windows.Forms.ColumnHeader("Icon1.ico");
             this.colname = new System.Windows.Forms.ColumnHeader();
             this.colstatus = new System.Windows.Forms.ColumnHeader();

@@ -132,7 +132,7 @@ namespace talnenor.Tests
             {
                 refused = Assert.Throws<WebException>(() => WebRequest.Create(RSSettings.Current.ServiceUrl).GetResponse()).Message;
                 Press(forgot, "btn_FPSendRequest_Click");
-                Press(recommend, "btnStart_Click");
+                Press(recommend, "btnSubmit_Click");
                 Press(login, "btnLogin_Click");
                 Press(add, "btnAdd_Click");
             }
