@@ -33,21 +33,21 @@ namespace talnenor
             }
             else
             {
-                String paramString = txt_FPEmailAddress.Text.Trim();
+                String email = txt_FPEmailAddress.Text.Trim();
 
                 GalnoTraServices rs = new GalnoTraServices();
 
                 rs.Url = RSSettings.Current.ServiceUrl;
                 try
                 {
-                    retString = rs.register_forgotpassword(paramString);
+                    retString = rs.register_forgotpassword(email);
                 }
                 catch
                 {
                     System.Threading.Thread.Sleep(1000);
                     try
                     {
-                        retString = rs.register_forgotpassword(paramString);
+                        retString = rs.register_forgotpassword(email);
                     }
                     catch (Exception ex)
                     {
@@ -66,7 +66,7 @@ namespace talnenor
                 }
                 else if (retString == "1")
                 {
-                    MessageBox.Show("Password has been sent to " + paramString, "Success");
+                    MessageBox.Show("Password has been sent to " + email, "Success");
                 }
                 else if (retString == "2")
                 {

@@ -37,19 +37,19 @@ namespace talnenor
         /// </summary>
         public static void CreateNotifyIcon()
         {
-            MenuItem[] mnuTimeoutMinimized = new MenuItem[] { 
+            MenuItem[] mnuMinimized = new MenuItem[] { 
                 new MenuItem("Show", new EventHandler(ni_DoubleClick))
                 , new MenuItem("Paid Version", new EventHandler(PaidVersion))
                 , new MenuItem("Packzoola", new EventHandler(Packzoola))
                 , new MenuItem("-")
                 , new MenuItem("Exit", new EventHandler(Quit)) 
             };
-            MenuItem[] mnuTimeoutNormal = new MenuItem[] {
+            MenuItem[] mnuNormal = new MenuItem[] {
                 new MenuItem("Exit", new EventHandler(Quit))
             };
 
-            NormalMenu = new ContextMenu(mnuTimeoutNormal);
-            MinimizedMenu = new ContextMenu(mnuTimeoutMinimized);
+            NormalMenu = new ContextMenu(mnuNormal);
+            MinimizedMenu = new ContextMenu(mnuMinimized);
 
             ni = new NotifyIcon();
             ni.Icon = Resources.icon_small;
@@ -177,8 +177,8 @@ namespace talnenor
                 // This dialog is modal, so exit waits until the user closes it.
                 if (RSSettings.Current.ShouldShowResignUpForm && !RSSettings.Current.ValidateUserFree())
                 {
-                    ReSignUpForm reinstall = new ReSignUpForm();
-                    reinstall.ShowDialog();
+                    ReSignUpForm reSignUp = new ReSignUpForm();
+                    reSignUp.ShowDialog();
                 }
 
                 Application.Exit();

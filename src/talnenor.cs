@@ -55,14 +55,14 @@ namespace talnenor
             }
             else
             {
-                talnenor.galnotra.GalnoTraServices dest = new talnenor.galnotra.GalnoTraServices();
-                dest.Url = RSSettings.Current.ServiceUrl;
+                talnenor.galnotra.GalnoTraServices rs = new talnenor.galnotra.GalnoTraServices();
+                rs.Url = RSSettings.Current.ServiceUrl;
                 int _ret = 0;
                 try
                 {
                     // One retry follows a failure after a one-second pause. If the second call
                     // also fails, the failure is told and the dialog stays open.
-                    _ret = dest.RecommendGalnoTra2008(txtEmail.Text, txtReceiver.Text, txtComments.Text, "internal", "PASSWORD_PLACEHOLDER");
+                    _ret = rs.RecommendGalnoTra2008(txtEmail.Text, txtReceiver.Text, txtComments.Text, "internal", "PASSWORD_PLACEHOLDER");
 
                 }
                 catch
@@ -70,7 +70,7 @@ namespace talnenor
                     System.Threading.Thread.Sleep(1000);
                     try
                     {
-                        _ret = dest.RecommendGalnoTra2008(txtEmail.Text, txtReceiver.Text, txtComments.Text, "internal", "PASSWORD_PLACEHOLDER");
+                        _ret = rs.RecommendGalnoTra2008(txtEmail.Text, txtReceiver.Text, txtComments.Text, "internal", "PASSWORD_PLACEHOLDER");
                     }
                     catch (Exception ex)
                     {
@@ -293,11 +293,10 @@ namespace talnenor
             // child of the first section and software from the second child of the second section,
             // so the server XML must keep this shape or this line throws.
             XmlNode specificHardware = doc.ChildNodes[1].ChildNodes[0].ChildNodes[1];
-            foreach (object _it in specificHardware)
+            foreach (XmlElement el in specificHardware)
             {
-                // Every child must be an element; a comment or text node here makes the cast
-                // throw.
-                XmlElement el = (XmlElement)_it;
+                // Every child must be an element; a comment or text node here makes the loop's
+                // cast throw.
                 // Filtering is by the locationid attribute, matched against the root id of the
                 // archived and hidden files. A missing locationid throws.
                 if (HiddenOrArchive(Convert.ToInt32(el.Attributes["locationid"].Value))) continue;
@@ -305,9 +304,8 @@ namespace talnenor
 
             }
             XmlNode specificSoftware = doc.ChildNodes[1].ChildNodes[1].ChildNodes[1];
-            foreach (object _it in specificSoftware)
+            foreach (XmlElement el in specificSoftware)
             {
-                XmlElement el = (XmlElement)_it;
                 if (HiddenOrArchive(Convert.ToInt32(el.Attributes["locationid"].Value))) continue;
                 this.AddItem(el, false);
             }
@@ -318,21 +316,21 @@ namespace talnenor
         /// </summary>
         public void AddItem(XmlElement el, bool is_hardware)
         {
-            ListViewItem itemWa = new ListViewItem();
+            ListViewItem item = new ListViewItem();
             // The type attribute is added to the server element itself. FillList parses a fresh
             // document on each call, so the attribute is not appended twice.
             XmlAttribute type_att = el.OwnerDocument.CreateAttribute("type");
             type_att.Value = is_hardware ? "hardware" : "software";
             el.Attributes.Append(type_att);
             // The element is kept in the Tag so the click handler can read itemid and name later.
-            itemWa.Tag = el;
+            item.Tag = el;
             // 0 and 1 are the hardware and software icons in imageList1.
-            itemWa.ImageIndex = is_hardware ? 0 : 1;
-            itemWa.SubItems.Add(el.Attributes["name"].Value);
+            item.ImageIndex = is_hardware ? 0 : 1;
+            item.SubItems.Add(el.Attributes["name"].Value);
             // This text is matched exactly in lstResultsOther_MouseDown, so the two must stay the
             // same.
-            itemWa.SubItems.Add("Add To Pack");
-            lstResultsOther.Items.Add(itemWa);
+            item.SubItems.Add("Add To Pack");
+            lstResultsOther.Items.Add(item);
         }
 
         private bool HiddenOrArchive(int id)
@@ -341,21 +339,19 @@ namespace talnenor
             // throws if two files share an id.
             if (m_ArchivedItems == null)
             {
-                List<XmlDocument> _archivedXmlDocuments = RSInfoFiles.GetItems(RSSettings.Current.ArchiveDirectory);
+                List<XmlDocument> archivedXmlDocuments = RSInfoFiles.GetItems(RSSettings.Current.ArchiveDirectory);
                 m_ArchivedItems = new System.Collections.Hashtable();
-                foreach (XmlDocument _archivedXmlDocument in _archivedXmlDocuments)
+                foreach (XmlDocument doc in archivedXmlDocuments)
                 {
-                    XmlDocument doc = _archivedXmlDocument;
                     m_ArchivedItems.Add(Convert.ToInt32(doc.DocumentElement.Attributes["id"].Value), 1);
                 }
             }
             if (m_HiddenItems == null)
             {
-                List<XmlDocument> _archivedXmlDocuments = RSInfoFiles.GetItems(RSSettings.Current.HiddenDirectory);
+                List<XmlDocument> hiddenXmlDocuments = RSInfoFiles.GetItems(RSSettings.Current.HiddenDirectory);
                 m_HiddenItems = new System.Collections.Hashtable();
-                foreach (XmlDocument _archivedXmlDocument in _archivedXmlDocuments)
+                foreach (XmlDocument doc in hiddenXmlDocuments)
                 {
-                    XmlDocument doc = _archivedXmlDocument;
                     m_HiddenItems.Add(Convert.ToInt32(doc.DocumentElement.Attributes["id"].Value), 1);
                 }
             }
@@ -420,7 +416,7 @@ namespace talnenor
                 }
                 else
                 {
-                    XmlElement el = (hit.Item.Tag) as XmlElement;
+                    XmlElement el = hit.Item.Tag as XmlElement;
                     if (el == null)
                         return;
                     using (AddToPack atp = new AddToPack())
