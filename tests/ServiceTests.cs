@@ -9,7 +9,8 @@ using Xunit;
 namespace talnenor.Tests
 {
     /// <summary>
-    /// Jobs 5 to 9, against the web service stand-in (stubs/RSService.py), which must be running.
+    /// Recommend, Login, Forgot password, Scan Now and Other Packable Items, against the web
+    /// service stand-in (stubs/RSService.py), which must be running.
     /// </summary>
     public class ServiceTests
     {
